@@ -23,13 +23,13 @@ public class generateLevel : MonoBehaviour {
 		int counter=0;
 
 		for(int i=0;i<planets;i++){
-			counter++;
 			// Every tenth planet advances index, so planet and depris arrays need at least
 			// (planets-1)/10+1 entries.
 			if(counter==10){
 				counter=0;
 				index++;
 			}
+			counter++;
 
 			float tempDist=dist;
 			// Gaps grow with i: planet 0 sits 10 to 15 from the last one, planet 20 sits 20 to 25

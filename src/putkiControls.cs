@@ -101,6 +101,7 @@ public class putkiControls : MonoBehaviour {
 					planetTimer=Time.fixedTime;
 				}	
 				pipesSinceLastPlanet++;
+				pipesLeft--;
 				if(hit.collider!=null){
 					if(hit.collider.gameObject.tag=="planet"){
 						// Turning off the planet's collider stops it from scoring a second time
@@ -156,6 +157,7 @@ public class putkiControls : MonoBehaviour {
 	}
 
 	void updateCounter(){
+		Camera.main.transform.GetChild(3).GetComponent<TextMesh>().text=string.Empty+pipesLeft;
 	}
 
 	void updateTimer(){
