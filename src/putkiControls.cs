@@ -153,11 +153,11 @@ public class putkiControls : MonoBehaviour {
 	}
 
 	void updateNukes(){
-		Camera.main.transform.GetChild(1).GetComponent<TextMesh>().text=string.Empty+nukes;
+		Camera.main.transform.GetChild(1).GetComponent<TextMesh>().text=""+nukes;
 	}
 
 	void updateCounter(){
-		Camera.main.transform.GetChild(3).GetComponent<TextMesh>().text=string.Empty+pipesLeft;
+		Camera.main.transform.GetChild(3).GetComponent<TextMesh>().text=""+pipesLeft;
 	}
 
 	void updateTimer(){
@@ -169,7 +169,7 @@ public class putkiControls : MonoBehaviour {
 			timer=0;
 		}
 		timer=Mathf.Round(timer*10)/10;
-		Camera.main.transform.GetChild(4).GetComponent<TextMesh>().text=string.Empty+timer;
+		Camera.main.transform.GetChild(4).GetComponent<TextMesh>().text=""+timer;
 	}
 
 	void gameOver(){
