@@ -5,7 +5,7 @@ public class putkiControls : MonoBehaviour {
 	public Transform[] pipe;
 	private Quaternion pipeDirection;
 	private Transform currentPipe;
-	private Vector3 pipePosition=new Vector3(0,0,0);
+	private Vector3 pipePosition=Vector3.zero;
 	private bool gameEnded;
 	private bool gameStarted;
 	private int nukeCounter;
@@ -63,7 +63,7 @@ public class putkiControls : MonoBehaviour {
 		if(hit.collider!=null){
 		
 			if(hit.collider.gameObject.tag=="planet"){
-				currentPipe.transform.GetChild(0).gameObject.renderer.material.color =new Color(0,1,0,1);
+				currentPipe.transform.GetChild(0).gameObject.renderer.material.color =Color.green;
 				// When the back ray hits a planet, a second ray is cast from the far end, so the
 				// wall check below sees what lies past the planet.
 				hit=Physics2D.Raycast(currentPipe.transform.GetChild(1).transform.position,pipeLine,pipeLine.magnitude);
@@ -72,10 +72,10 @@ public class putkiControls : MonoBehaviour {
 				// A wall or superwall on the line blocks placement even if a planet was also hit.
 				if(hit.collider.gameObject.tag=="wall"||hit.collider.gameObject.tag=="superwall"){
 					pipeOffBounds=false;
-					currentPipe.transform.GetChild(0).gameObject.renderer.material.color =new Color(1,0,0,1);
+					currentPipe.transform.GetChild(0).gameObject.renderer.material.color =Color.red;
 				}		
 		}else{
-			currentPipe.transform.GetChild(0).gameObject.renderer.material.color =new Color(1,1,1,1);
+			currentPipe.transform.GetChild(0).gameObject.renderer.material.color =Color.white;
 		}
 
 		if(Input.GetMouseButtonDown(1) && nukes>0){

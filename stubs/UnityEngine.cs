@@ -9,6 +9,7 @@ using N=System.Numerics;
 namespace UnityEngine{
 	public struct Vector3{
 		public float x,y,z;
+		public static Vector3 zero=>default;
 		public Vector3(float x,float y,float z){this.x=x;this.y=y;this.z=z;}
 		public float magnitude=>MathF.Sqrt(x*x+y*y+z*z);
 		public static Vector3 operator+(Vector3 a,Vector3 b)=>new Vector3(a.x+b.x,a.y+b.y,a.z+b.z);
@@ -30,6 +31,7 @@ namespace UnityEngine{
 
 	public struct Color{
 		public float r,g,b,a;
+		public static Color red=new(1,0,0,1),green=new(0,1,0,1),white=new(1,1,1,1);
 		public Color(float r,float g,float b,float a){this.r=r;this.g=g;this.b=b;this.a=a;}
 	}
 
