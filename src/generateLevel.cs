@@ -31,7 +31,7 @@ public class generateLevel : MonoBehaviour {
 			}
 			counter++;
 
-			float tempDist=dist;
+			float previousDist=dist;
 			// Gaps grow with i: planet 0 sits 10 to 15 from the last one, planet 20 sits 20 to 25
 			// from it.
 			dist+= Random.Range(planetMinDistance,planetMaxDistance)+distIncrease*i;
@@ -39,7 +39,7 @@ public class generateLevel : MonoBehaviour {
 			for(float j=0;j<deprisAmount;j++){
 				// Debris falls between the previous planet and this one, kept 3 units clear of
 				// each end.
-				float randomX=Random.Range(tempDist+3,dist-3);
+				float randomX=Random.Range(previousDist+3,dist-3);
 				Instantiate(depris[index],new Vector3(randomX,Random.Range(-deprisHeightRandom,deprisHeightRandom),2),Quaternion.Euler(new Vector3(0,0,Random.Range(0,360))));
 			}
 			// Every planet gets deprisIncrease more debris than the one before, 2, 3, 4 and so on

@@ -59,7 +59,7 @@ public class putkiControls : MonoBehaviour {
 		// Child 1 and child 2 mark the pipe's two ends, and pipeLine runs from child 1 to child 2.
 		Vector3 pipeLine=currentPipe.transform.GetChild(2).transform.position-currentPipe.transform.GetChild(1).transform.position;
 		RaycastHit2D hit=Physics2D.Raycast(currentPipe.transform.GetChild(2).transform.position,-pipeLine,pipeLine.magnitude);
-		bool pipeOffBounds=true;
+		bool pipePlaceable=true;
 		if(hit.collider!=null){
 		
 			if(hit.collider.gameObject.tag=="planet"){
@@ -71,7 +71,7 @@ public class putkiControls : MonoBehaviour {
 
 				// A wall or superwall on the line blocks placement even if a planet was also hit.
 				if(hit.collider.gameObject.tag=="wall"||hit.collider.gameObject.tag=="superwall"){
-					pipeOffBounds=false;
+					pipePlaceable=false;
 					currentPipe.transform.GetChild(0).gameObject.renderer.material.color =Color.red;
 				}		
 		}else{
@@ -94,7 +94,7 @@ public class putkiControls : MonoBehaviour {
 			audio.PlayOneShot(nuke);
 		}
 		if(Input.GetMouseButtonDown(0)){
-			if(pipeOffBounds && !gameEnded){
+			if(pipePlaceable && !gameEnded){
 				
 				if(!gameStarted){
 					gameStarted=true;
@@ -136,7 +136,7 @@ public class putkiControls : MonoBehaviour {
 				spawnPipe();
 			}
 		}
-		if(Input.GetMouseButtonDown(0)&& !pipeOffBounds){
+		if(Input.GetMouseButtonDown(0)&& !pipePlaceable){
 			audio.PlayOneShot(error);
 		}
 	}
@@ -177,8 +177,8 @@ public class putkiControls : MonoBehaviour {
 		audio.PlayOneShot(death);
 		gameEnded=true;
 		button.GetComponent<GUITexture>().enabled=true;
-		Transform temp=Instantiate(deathSuihku,currentPipe.transform.GetChild(1).transform.position,currentPipe.transform.rotation)as Transform;
-		temp.parent=currentPipe.transform.GetChild(1);
+		Transform deathEffect=Instantiate(deathSuihku,currentPipe.transform.GetChild(1).transform.position,currentPipe.transform.rotation)as Transform;
+		deathEffect.parent=currentPipe.transform.GetChild(1);
 	}
 
 	void spawnPipe(){
